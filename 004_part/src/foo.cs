@@ -1,0 +1,7 @@
+public class Program
+{
+	public void Main()
+	{
+		System.Windows.Forms.MessageBox.Show(System.Environment.SpecialFolder.DesktopDirectory + System.Environment.NewLine + System.Environment.SpecialFolder.InternetCache + System.Environment.NewLine + "Hello, World!");
+	}
+}

@@ -1,0 +1,5 @@
+namespace Dratavo.Plugin.Host.Communication {
+    public interface IMessageHandler {
+        void OnMessage(string message, MessageType messageType);
+    }
+}
