@@ -1,6 +1,6 @@
 public class Program
 {
-	public void Main()
+	public static void Main()
 	{
 		System.Windows.Forms.MessageBox.Show(System.Environment.SpecialFolder.DesktopDirectory + System.Environment.NewLine + System.Environment.SpecialFolder.InternetCache + System.Environment.NewLine + "Hello, World!");
 	}

@@ -13,7 +13,7 @@ namespace Dratavo.Plugin.Host
             var retVal = new CommandLineOptions();
             try
             {
-                Parser.Default.ParseArguments(args, retVal);
+                Parser.Default.ParseArguments(() => retVal, args);
             }
             catch
             {

@@ -1,0 +1,9 @@
+using System.Threading;
+
+namespace Dratavo.Common
+{
+    public static class AppHelper
+    {
+        public static SynchronizationContext UIContext { get; set; }
+    }
+}
