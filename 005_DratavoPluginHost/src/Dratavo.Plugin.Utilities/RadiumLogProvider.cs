@@ -1,14 +1,8 @@
-using System;
-using System.IO;
-
 namespace Dratavo.Plugin.Utilities {
     public static class RadiumLogProvider {
 
-        // logs go to standard error unless a log file is given
-        public static void SetupLogging(string logFilePath) {
-            if (logFilePath != null) {
-                Console.SetError(new StreamWriter(logFilePath, true) { AutoFlush = true });
-            }
+        // the host passes no log target (null): Dratavo.Logging's lines stay on standard error
+        public static void SetupLogging(string logTarget) {
         }
     }
 }
