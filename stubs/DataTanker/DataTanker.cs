@@ -229,18 +229,15 @@ namespace DataTanker
             _autoFlushTimer.Dispose();
         }
 
+        // the callers store byte[] values
         static byte[] ToBytes(TValue value)
         {
-            return value as byte[] ?? Encoding.UTF8.GetBytes(Convert.ToString(value, CultureInfo.InvariantCulture));
+            return (byte[])(object)value;
         }
 
         static TValue FromBytes(byte[] data)
         {
-            if (typeof(TValue) == typeof(byte[]))
-            {
-                return (TValue)(object)data;
-            }
-            return (TValue)Convert.ChangeType(Encoding.UTF8.GetString(data), typeof(TValue), CultureInfo.InvariantCulture);
+            return (TValue)(object)data;
         }
     }
 }
