@@ -82,6 +82,10 @@ namespace Dratavo.Tests
                 new[] { asm.Package, asm.Name, asm.Version, asm.Tag, asm.Extension, asm.FileName });
             Assert.Equal("org/ow2/asm/asm-all/5.2/asm-all-5.2.jar", asm.RelativeUrlString);
             Assert.Equal(Path.Combine("libraries", "asm-all-5.2.jar"), asm.FullPath);
+
+            // an explicit "@jar" names the implied extension
+            Assert.Equal("org/ow2/asm/asm-all/5.2/asm-all-5.2.jar", new LibraryPackage("org.ow2.asm:asm-all:5.2@jar").RelativeUrlString);
+            Assert.Equal("lwjgl-2.9.4-natives.jar", new LibraryPackage("org.lwjgl:lwjgl:2.9.4:natives@jar").FileName);
         }
     }
 }

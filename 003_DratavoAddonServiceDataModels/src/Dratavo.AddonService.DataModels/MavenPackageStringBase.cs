@@ -66,8 +66,8 @@ namespace Dratavo.AddonService.DataModels.Client
             Extension = packageName.Contains("@") ? packageName.Substring(packageName.LastIndexOf('@') + 1) : extension;
             Package = components[0];
             Name = components[1];
-            Version = (Extension == IMPLIED_EXTENSION) ? components[2] : components[2].Split('@')[0];
-            Tag = components.Length <= 3 ? null : ((Extension == IMPLIED_EXTENSION) ? components[3] : components[3].Split('@')[0]);
+            Version = components[2].Split('@')[0];
+            Tag = components.Length <= 3 ? null : components[3].Split('@')[0];
             RelativeUrlString = Package.Replace('.', '/') + "/" + Name + "/" + Version + "/" + Name + "-" + Version + (Tag == null ? "" : "-" + Tag) + "." + Extension;
             RelativeUrl = new Uri(RelativeUrlString, UriKind.Relative);
                 

@@ -134,7 +134,7 @@ namespace Dratavo.AddonService.DataModels.Client
         {
             get
             {
-                return this.Authors.FirstOrDefault();
+                return this.Authors?.FirstOrDefault();
             }
         }
 
@@ -142,7 +142,7 @@ namespace Dratavo.AddonService.DataModels.Client
         {
             get
             {
-                return String.Join(", ", this.Authors.Select((author) => author.Name).ToArray());
+                return String.Join(", ", this.Authors?.Select((author) => author.Name).ToArray() ?? Array.Empty<string>());
             }
         }
 
@@ -171,7 +171,7 @@ namespace Dratavo.AddonService.DataModels.Client
         {
             get
             {
-                return this.Categories.FirstOrDefault((c) => c.CategoryId == PrimaryCategoryId);
+                return this.Categories?.FirstOrDefault((c) => c.CategoryId == PrimaryCategoryId);
             }
         }
 
@@ -179,7 +179,7 @@ namespace Dratavo.AddonService.DataModels.Client
         {
             get
             {
-                return String.Join(", ", this.Categories.Select((cat) => cat.Name).ToArray());
+                return String.Join(", ", this.Categories?.Select((cat) => cat.Name).ToArray() ?? Array.Empty<string>());
             }
         }
 
