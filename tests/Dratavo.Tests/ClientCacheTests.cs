@@ -82,12 +82,24 @@ namespace Dratavo.Tests
             new TTLFile(StorageFolder).Save(ttlMap);
 
             var reopened = Open();
-            reopened.GetItem(1);
             Assert.Null(reopened.GetItem(1));
             await Flushed();
 
             Assert.Null(Open().GetItem(1));
             Assert.NotNull(Open().GetItem(2));
+        }
+
+        [Fact]
+        public async Task DisposingTheCacheWritesItsStorageAndStopsItsAutoFlush()
+        {
+            var cache = Open();
+            cache.SetItems(new List<Addon> { NewAddon(1) });
+            cache.Dispose();
+            Assert.NotNull(Open().GetItem(1));
+
+            File.Delete(Path.Combine(StorageFolder, "storage"));
+            await Flushed();
+            Assert.False(File.Exists(Path.Combine(StorageFolder, "storage")));
         }
 
         [Fact]

@@ -86,6 +86,11 @@ namespace Dratavo.ClientCache.Base
             _cacheStorage.RemoveItem(id);
         }
 
+        public void Dispose()
+        {
+            _cacheStorage.Dispose();
+        }
+
         // private interface
         private void Initialize()
         {

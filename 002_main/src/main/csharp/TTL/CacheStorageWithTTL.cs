@@ -52,6 +52,7 @@ namespace Dratavo.ClientCache.TTL {
             {
                 RemoveExpiredItem(id);
                 _maintenanceTimer.StartFlush();
+                return null;
             }
 
             return item;
@@ -65,6 +66,11 @@ namespace Dratavo.ClientCache.TTL {
             _cacheStorage.SetItem(id, item);
 
             _maintenanceTimer.StartFlush();
+        }
+
+        public void Dispose()
+        {
+            _cacheStorage.Dispose();
         }
 
         // private interface

@@ -69,6 +69,7 @@ namespace Dratavo.ClientCache.Base
             }
 
             _storage.Flush();
+            _storage.Dispose();
         }
 
         public byte[] GetItem(int id)

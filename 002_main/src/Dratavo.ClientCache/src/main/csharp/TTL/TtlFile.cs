@@ -54,7 +54,7 @@ namespace Dratavo.ClientCache.TTL
         private byte[] GetDataAndValidate(BinaryReader binaryReader)
         {
             var dataLength = binaryReader.BaseStream.Length - kSHA256HashSizeInBytes;
-            if (dataLength <= 0)
+            if (dataLength < 0)
             {
                 throw new Exception("ttl invalid - length");
             }

@@ -60,6 +60,8 @@ namespace Dratavo.ClientCache
             {
                 return;
             }
+
+            _cacheStorage.Dispose();
         }
 
         // ACCESSORS
