@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using Newtonsoft.Json.Linq;
 using WebSocketSharp.Server;
 
@@ -23,9 +24,10 @@ namespace Dratavo.Plugin.Host.Communication {
             _wssv = new WebSocketServer($"ws://127.0.0.1:{port}");
             _wssv.AddWebSocketService<DratavoWebSocket>("/DratavoForge", () =>
             {
-                _dratavoWS = new DratavoWebSocket(messageHandler);
-                _dratavoWS.OnDisconnected += CureClientOnDisconnected;
-                return _dratavoWS;
+                var dratavoWS = new DratavoWebSocket(messageHandler);
+                dratavoWS.OnDisconnected += CureClientOnDisconnected;
+                _dratavoWS = dratavoWS;
+                return dratavoWS;
             });
             _wssv.Start();    
         }
@@ -48,8 +50,9 @@ namespace Dratavo.Plugin.Host.Communication {
         }
 
         private void CureClientOnDisconnected(object sender, EventArgs e) {
-            if (_dratavoWS != null) {
-                _dratavoWS.OnDisconnected -= CureClientOnDisconnected;    
+            if (sender is DratavoWebSocket closing) {
+                closing.OnDisconnected -= CureClientOnDisconnected;    
+                Interlocked.CompareExchange(ref _dratavoWS, null, closing);
             }
             OnDisconnected?.Invoke(this, e);
         }

@@ -12,18 +12,20 @@ namespace Dratavo.Plugin.Host.Utils {
         }
         
         public static Task StartMonitorTask(int parentProcessId, Delegate _delegate, CancellationToken cancellationToken) {
-            return Task.Factory.StartNew(() => AwaitParentProcessExit(parentProcessId, _delegate), cancellationToken, TaskCreationOptions.LongRunning,
+            return Task.Factory.StartNew(() => AwaitParentProcessExit(parentProcessId, _delegate, cancellationToken), cancellationToken, TaskCreationOptions.LongRunning,
                 TaskScheduler.Default);
         }
         
-        private static void AwaitParentProcessExit(int parentProcessId, Delegate _delegate) {
+        private static void AwaitParentProcessExit(int parentProcessId, Delegate _delegate, CancellationToken cancellationToken) {
             try {
                 while (true) {
-                    var process = Process.GetProcessById(parentProcessId);
+                    using var process = Process.GetProcessById(parentProcessId);
                     if (process == null || process.HasExited) {
                         throw new Exception();
                     }
-                    Thread.Sleep(1000);
+                    if (cancellationToken.WaitHandle.WaitOne(1000)) {
+                        return;
+                    }
                 }
             }
             catch {

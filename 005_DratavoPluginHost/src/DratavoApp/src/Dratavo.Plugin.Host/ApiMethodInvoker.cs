@@ -83,7 +83,7 @@ namespace Dratavo.Plugin.Host
                     throw new NotImplementedException();
                 }
 
-                methodInfo.Invoke(this, new object[] { message });
+                methodInfo.Invoke(this, BindingFlags.DoNotWrapExceptions, null, new object[] { message }, null);
             }
             catch (NotImplementedException nie)
             {

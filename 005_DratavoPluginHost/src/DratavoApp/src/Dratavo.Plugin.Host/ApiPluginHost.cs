@@ -86,9 +86,9 @@ namespace Dratavo.Plugin.Host
                         Logger.Info("Plugin stopped");
                         Logger.Shutdown();
 
-                        Process.GetCurrentProcess().Kill();
-
                         PluginStopped?.Invoke(this, EventArgs.Empty);
+
+                        Process.GetCurrentProcess().Kill();
                     });
                 }
 
