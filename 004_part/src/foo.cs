@@ -2,6 +2,6 @@ public class Program
 {
 	public static void Main()
 	{
-		System.Windows.Forms.MessageBox.Show(System.Environment.SpecialFolder.DesktopDirectory + System.Environment.NewLine + System.Environment.SpecialFolder.InternetCache + System.Environment.NewLine + "Hello, World!");
+		System.Windows.Forms.MessageBox.Show(System.Environment.GetFolderPath(System.Environment.SpecialFolder.DesktopDirectory) + System.Environment.NewLine + System.Environment.GetFolderPath(System.Environment.SpecialFolder.InternetCache) + System.Environment.NewLine + "Hello, World!");
 	}
 }

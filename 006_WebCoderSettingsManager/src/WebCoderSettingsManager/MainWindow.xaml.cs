@@ -179,6 +179,8 @@ namespace SOLRAVIK.SettingsManager
 
                 UpdateSettingsRedirectionInterface();
             }
+
+            fbd.Dispose();
         }
 
         private void UpdateSettingsRedirectionInterface()
@@ -364,6 +366,8 @@ namespace SOLRAVIK.SettingsManager
                         MessageBox.Show("The directory could not be copied. Error:\n\n" + ex.Message, this.Title, MessageBoxButton.OK, MessageBoxImage.Warning);
                     }
                 }
+
+                fbd.Dispose();
             }
             else
                 MessageBox.Show("The settings folder could not be found!", this.Title, MessageBoxButton.OK, MessageBoxImage.Warning);

@@ -49,6 +49,7 @@ namespace JalraLia
 			catch (Exception ex)
 			{
 				Logger.Error(ex, "launch error");
+				this.ShutDown();
 			}
         }
 
