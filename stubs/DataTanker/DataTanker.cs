@@ -1,5 +1,5 @@
 // Replacement for DataTanker, the B+tree key-value store that Dratavo.ClientCache is built on; no package registry serves it.
-// Written from its callers in 002_main, with only the members they call: the keys and values are held in order in memory
+// Written from its callers in Dratavo.ClientCache, with only the members they call: the keys and values are held in order in memory
 // and persist in one file inside the storage folder, written by Flush and by an auto-flush AutoFlushTimeout after a change.
 
 using System;

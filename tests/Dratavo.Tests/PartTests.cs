@@ -19,7 +19,7 @@ namespace Dratavo.Tests
             {
                 root = root.Parent;
             }
-            return Path.Combine(root.FullName, "004_part", "bin", configuration, "net48", "Part.exe");
+            return Path.Combine(root.FullName, "Part", "bin", configuration, "net48", "Part.exe");
         }
 
         private static Process Start(string program, string display, params string[] args)
