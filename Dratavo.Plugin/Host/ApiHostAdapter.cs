@@ -16,7 +16,7 @@ namespace Dratavo.Plugin.Host
     {
         readonly ISender _sender;
         APIAdpater _api;
-        ApiMehtodInvoker _apiMethodInvoker;
+        ApiMethodInvoker _apiMethodInvoker;
 
         readonly JsonSerializer _serializer;
 
@@ -32,7 +32,7 @@ namespace Dratavo.Plugin.Host
         {
             _sender = sender;
             _api = new Dratavo.Plugin.Host.APIAdpater();
-            this._apiMethodInvoker = new ApiMehtodInvoker(this._api, sender, shutdownToken);
+            this._apiMethodInvoker = new ApiMethodInvoker(this._api, sender, shutdownToken);
             this.RegisterToAllEvents();
         }
 

@@ -14,7 +14,7 @@ using System.Threading;
 
 namespace Dratavo.Plugin.Host
 {
-    class ApiMehtodInvoker
+    class ApiMethodInvoker
     {
         readonly APIAdpater _api;
         readonly ISender _sender;
@@ -22,9 +22,9 @@ namespace Dratavo.Plugin.Host
 
         readonly JsonSerializer _serializer;
 
-        Dictionary<string, MethodInfo> _implementedApiMethos;
+        Dictionary<string, MethodInfo> _implementedApiMethods;
     
-        public ApiMehtodInvoker(APIAdpater api, ISender sender, ManualResetEvent shutdownToken)
+        public ApiMethodInvoker(APIAdpater api, ISender sender, ManualResetEvent shutdownToken)
         {
             _api = api;
             _sender = sender;
@@ -34,20 +34,20 @@ namespace Dratavo.Plugin.Host
                 Converters = { new StringEnumConverter() }
             });
 
-            ValiateApiImplementation();
+            ValidateApiImplementation();
         }
 
-        void ValiateApiImplementation()
+        void ValidateApiImplementation()
         {
             try
             {
-                _implementedApiMethos = GetType().GetMethods(BindingFlags.NonPublic | BindingFlags.Instance)
+                _implementedApiMethods = GetType().GetMethods(BindingFlags.NonPublic | BindingFlags.Instance)
                                                  .Where(m => char.IsLower(m.Name[0]))
                                                  .ToDictionary(m => m.Name, m => m);
 
                 foreach (var method in _api.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance).Where(m => char.IsLower(m.Name[0])))
                 {
-                    if (!method.Name.StartsWith("add_") && !method.Name.StartsWith("remove_") && !_implementedApiMethos.ContainsKey(method.Name))
+                    if (!method.Name.StartsWith("add_") && !method.Name.StartsWith("remove_") && !_implementedApiMethods.ContainsKey(method.Name))
                     {
                         Logger.Warn($"missing implementation of: {method.Name}");
                     }
@@ -78,7 +78,7 @@ namespace Dratavo.Plugin.Host
             try
             {
                 MethodInfo methodInfo = null;
-                if (_implementedApiMethos?.TryGetValue(message.Name, out methodInfo) != true)
+                if (_implementedApiMethods?.TryGetValue(message.Name, out methodInfo) != true)
                 {
                     throw new NotImplementedException();
                 }

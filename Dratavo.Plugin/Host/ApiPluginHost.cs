@@ -16,7 +16,7 @@ namespace Dratavo.Plugin.Host
         private readonly CancellationTokenSource _processWatchDogCancelation = new CancellationTokenSource();
 
         private DratavoPluginWebSocketServer _server;
-        private ApiHostAdapter _apiAdaper;
+        private ApiHostAdapter _apiAdapter;
 
         public EventHandler PluginStopped;
 
@@ -46,18 +46,18 @@ namespace Dratavo.Plugin.Host
 
                 _server = new DratavoPluginWebSocketServer();
                 _server.OnDisconnected += OnDisconnected;
-                _apiAdaper = new ApiHostAdapter(_server, _shutdown);
+                _apiAdapter = new ApiHostAdapter(_server, _shutdown);
                 
                 var started = false;
                 int port = options.Port ?? 12345;
                 
-                int portRange = options.PortRange ?? port;
+                int toPort = options.ToPort ?? port;
                 
-                for (; port <= portRange && !started; port++)
+                for (; port <= toPort && !started; port++)
                 {
                     try
                     {
-                        _server.Start(port, _apiAdaper);
+                        _server.Start(port, _apiAdapter);
                         Logger.Error($"server start '{port}'");
                         started = true;
                     }
@@ -111,7 +111,7 @@ namespace Dratavo.Plugin.Host
         public void ShutDown()
         {
             _server?.Close();
-            _apiAdaper?.Dispose();
+            _apiAdapter?.Dispose();
         }
 
         public void WaitForExit()

@@ -28,6 +28,6 @@ namespace Dratavo.Plugin.Host
         public int? Port { get; set; }
 
         [Option("to-port", Required = false, HelpText = "Server port")]
-        public int? PortRange { get; set; }
+        public int? ToPort { get; set; }
     }
 }

@@ -25,7 +25,7 @@ namespace Dratavo.Plugin.Host.Communication {
             _wssv.AddWebSocketService<DratavoWebSocket>("/DratavoForge", () =>
             {
                 var dratavoWS = new DratavoWebSocket(messageHandler);
-                dratavoWS.OnDisconnected += CureClientOnDisconnected;
+                dratavoWS.OnDisconnected += OnClientDisconnected;
                 _dratavoWS = dratavoWS;
                 return dratavoWS;
             });
@@ -49,9 +49,9 @@ namespace Dratavo.Plugin.Host.Communication {
             _dratavoWS?.SendAsync(message, completed);
         }
 
-        private void CureClientOnDisconnected(object sender, EventArgs e) {
+        private void OnClientDisconnected(object sender, EventArgs e) {
             if (sender is DratavoWebSocket closing) {
-                closing.OnDisconnected -= CureClientOnDisconnected;    
+                closing.OnDisconnected -= OnClientDisconnected;    
                 Interlocked.CompareExchange(ref _dratavoWS, null, closing);
             }
             OnDisconnected?.Invoke(this, e);

@@ -13,14 +13,14 @@ namespace Dratavo.Plugin.Host.Communication {
         public event EventHandler OnDisconnected;
 
         private string _name;
-        private IMessageHandler _hander;
+        private IMessageHandler _handler;
 
         private readonly StringEnumConverter _jsonEnumStringConvertor = new StringEnumConverter();
         
         // Constructors
 
         public DratavoWebSocket(IMessageHandler handler) {
-            _hander = handler;
+            _handler = handler;
         }
         
         // Property functions
@@ -37,7 +37,7 @@ namespace Dratavo.Plugin.Host.Communication {
 
         protected override void OnMessage(MessageEventArgs e) {
             try {
-                _hander.OnMessage(e.Data, GetMessageType(e));
+                _handler.OnMessage(e.Data, GetMessageType(e));
             }
             catch (Exception exception) {
                 Logger.Error(exception, "Error parsing message");
