@@ -81,7 +81,7 @@ namespace Dratavo.ClientCache
 
         public List<T> GetItems(int[] itemIds)
         {
-            var addons = new List<T>();
+            var items = new List<T>();
 
             foreach (var itemId in itemIds)
             {
@@ -89,11 +89,11 @@ namespace Dratavo.ClientCache
 
                 if (item != null)
                 {
-                    addons.Add(item);
+                    items.Add(item);
                 }
             }
 
-            return addons;
+            return items;
         }
 
         // private interface

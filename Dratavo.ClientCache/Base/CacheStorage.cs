@@ -74,8 +74,7 @@ namespace Dratavo.ClientCache.Base
 
         public byte[] GetItem(int id)
         {
-            var data = _storage.Get(id);
-            return data;
+            return _storage.Get(id);
         }
 
         public void SetItem(int id, byte[] data)
@@ -129,9 +128,7 @@ namespace Dratavo.ClientCache.Base
                 return true;
             }
 
-            var same = AreByteArraysEqual(data, item);
-
-            if (same)
+            if (AreByteArraysEqual(data, item))
             {
                 // if its the same, no need to save it again
                 return false;
@@ -167,15 +164,14 @@ namespace Dratavo.ClientCache.Base
             }
             
             _storageExceptionCounter++;
-            var cacheName = _cacheName;
             if (_storageExceptionCounter >= kMaxStorageExceptionsForDeletion)
             {
-                _logger.Error($"Reached max cache ({cacheName}) exceptions, marking it", ex);
+                _logger.Error($"Reached max cache ({_cacheName}) exceptions, marking it", ex);
                 _cacheStorageManager.MarkStorageForDeletion();
             }
             else
             {
-                _logger.Error($"Storage storage ({cacheName}) exception!", ex);
+                _logger.Error($"Storage storage ({_cacheName}) exception!", ex);
             }
         }
         #endregion

@@ -45,8 +45,7 @@ namespace Dratavo.ClientCache.Base
             }
             catch (Exception e)
             {
-                var cacheName = _folderInfo.CacheName;
-                _logger.Error($"Failed deleting corrupted cache {cacheName}!", e);
+                _logger.Error($"Failed deleting corrupted cache {_folderInfo.CacheName}!", e);
             }
             
             var existingStorage = OpenExistingStorage();
@@ -73,8 +72,7 @@ namespace Dratavo.ClientCache.Base
             }
             catch (Exception e)
             {
-                var cacheName = _folderInfo.CacheName;
-                _logger.Error($"Failed to mark for deletion ({cacheName})!", e);
+                _logger.Error($"Failed to mark for deletion ({_folderInfo.CacheName})!", e);
             }
         }
         
@@ -89,8 +87,7 @@ namespace Dratavo.ClientCache.Base
                 return;
             }
             
-            var cacheName = _folderInfo.CacheName;
-            Logger.Error($"Storage {cacheName} marked for deletion, removing it!");
+            Logger.Error($"Storage {_folderInfo.CacheName} marked for deletion, removing it!");
             Directory.Delete(storageFolder, true);
         }
         private void DeleteStorageWithLargePageMap()
@@ -110,8 +107,7 @@ namespace Dratavo.ClientCache.Base
                 return;
             }
             
-            var cacheName = _folderInfo.CacheName;
-            Logger.Error($"Storage {cacheName} has a huge pagemap - deleting it!");
+            Logger.Error($"Storage {_folderInfo.CacheName} has a huge pagemap - deleting it!");
             Directory.Delete(storageFolder, true);
         }
         
@@ -137,8 +133,7 @@ namespace Dratavo.ClientCache.Base
             catch (Exception e)
             {
                 // unable to open storage
-                var cacheName = _folderInfo.CacheName;
-                _logger.Error($"Failed to open storage {cacheName} - creating new one ...", e);
+                _logger.Error($"Failed to open storage {_folderInfo.CacheName} - creating new one ...", e);
                 storage.Dispose();
                 Directory.Delete(storageFolder, true);
                 return null;

@@ -59,8 +59,7 @@ namespace Dratavo.ClientCache.Base
 
             try
             {
-                var item = JsonConvert.DeserializeObject<T>(jsonString);
-                return item;
+                return JsonConvert.DeserializeObject<T>(jsonString);
             }
             catch (Exception)
             {

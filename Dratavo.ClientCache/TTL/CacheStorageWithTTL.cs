@@ -16,7 +16,7 @@ namespace Dratavo.ClientCache.TTL {
         private readonly LogCategory _logger;
         private uint? _ttlInDays;
 
-        // memberes
+        // members
         private readonly CacheStorageWithSnappy<T> _cacheStorage;
         private ConcurrentDictionary<int, long> _ttlMap;
         readonly private TTLFile _ttlFile;
@@ -34,8 +34,7 @@ namespace Dratavo.ClientCache.TTL {
             
             Initialize();
 
-            var cacheName = folderInfo.CacheName;
-            _logger.Info($"Cache Config for ({cacheName}): ttl={_ttlInDays}");
+            _logger.Info($"Cache Config for ({folderInfo.CacheName}): ttl={_ttlInDays}");
         }
 
         public T GetItem(int id)
@@ -84,8 +83,7 @@ namespace Dratavo.ClientCache.TTL {
 
             try
             {
-                var ttlMap = _ttlFile.Load();
-                _ttlMap = ttlMap;
+                _ttlMap = _ttlFile.Load();
             }
             catch (FileNotFoundException)
             {
@@ -101,11 +99,7 @@ namespace Dratavo.ClientCache.TTL {
 
         private long GetTtlInTicks()
         {
-            var ticksToExpire                = GetTtlInDays();
-            var date                         = DateTimeOffset.UtcNow;
-            var dateTimeWithAddedDaysOffsets = date.AddDays(ticksToExpire);
-
-            return dateTimeWithAddedDaysOffsets.Ticks;
+            return DateTimeOffset.UtcNow.AddDays(GetTtlInDays()).Ticks;
         }
         private uint GetTtlInDays()
         {
@@ -124,8 +118,7 @@ namespace Dratavo.ClientCache.TTL {
 
         private void RemoveExpiredItem(int id)
         {
-            long expireValue;
-            _ttlMap.TryRemove(id, out expireValue);
+            _ttlMap.TryRemove(id, out _);
             _cacheStorage.RemoveItem(id);
         }
 

@@ -22,8 +22,8 @@ namespace Dratavo.ClientCache.TTL
         // timers
         readonly private TimerHelper _flushTimer;
         readonly private TimerHelper _ttlTimer;
-        readonly private double kMaintenanceTimerIntervalInSeconds = 15f;
-        readonly private double kFlushTimerIntervalInMilliseconds = 50f;
+        readonly private double kMaintenanceTimerIntervalInSeconds = 15;
+        readonly private double kFlushTimerIntervalInMilliseconds = 50;
 
         // public API
         // ctors
@@ -48,15 +48,12 @@ namespace Dratavo.ClientCache.TTL
 
         public void StartFlush()
         {
-            var ticks = TimeSpan.FromMilliseconds(kFlushTimerIntervalInMilliseconds);
-            _flushTimer.Start(ticks);
+            _flushTimer.Start(TimeSpan.FromMilliseconds(kFlushTimerIntervalInMilliseconds));
         }
 
         public static bool IsExpired(long ttlInTicks)
         {
-            var current = DateTimeOffset.UtcNow.Ticks;
-            var expire = ttlInTicks;
-            return (expire < current);
+            return ttlInTicks < DateTimeOffset.UtcNow.Ticks;
         }
 
         // private API
@@ -95,13 +92,12 @@ namespace Dratavo.ClientCache.TTL
 
         private void Flush()
         {
-            var auxData   = _service;
-            if (auxData?.TtlFile == null)
+            if (_service?.TtlFile == null)
             {
                 return;
             }
 
-            auxData.TtlFile.Save(auxData.TtlMap);
+            _service.TtlFile.Save(_service.TtlMap);
         }
 
 
@@ -113,17 +109,15 @@ namespace Dratavo.ClientCache.TTL
         }
         private void PerformTtlCleanup()
         {
-            var auxData   = _service;
-            if (auxData?.TtlMap == null)
+            if (_service?.TtlMap == null)
             {
                 return;
             }
 
             var expiredIds = new List<int>();
-            foreach (var kvp in auxData.TtlMap)
+            foreach (var kvp in _service.TtlMap)
             {
-                var expire = kvp.Value;
-                if (IsExpired(expire))
+                if (IsExpired(kvp.Value))
                 {
                     expiredIds.Add(kvp.Key);
                 }

@@ -34,8 +34,7 @@ namespace Dratavo.ClientCache.TTL
             using (var fileReader = new BinaryReader(new FileStream(_fileInfo.FullName, FileMode.Open)))
             {
                 var data     = GetDataAndValidate(fileReader);
-                var ttlTable = DataToTtlMaP(data);
-                return ttlTable;
+                return DataToTtlMap(data);
             }
         }
 
@@ -83,7 +82,7 @@ namespace Dratavo.ClientCache.TTL
             return true;
         }
 
-        private static ConcurrentDictionary<int, long> DataToTtlMaP(byte[] data)
+        private static ConcurrentDictionary<int, long> DataToTtlMap(byte[] data)
         {
             var ttlTable = new ConcurrentDictionary<int, long>();
 
