@@ -70,9 +70,7 @@ namespace Dratavo.AddonService.DataModels.Client
         {
             get
             {
-                var attachments = this.Attachments;
-                var attachment = attachments?.FirstOrDefault((_) => _.IsDefault);
-                return attachment == null ? null : attachment;
+                return this.Attachments?.FirstOrDefault((_) => _.IsDefault);
             }
         }
         
@@ -125,8 +123,7 @@ namespace Dratavo.AddonService.DataModels.Client
         {
             get
             {
-                var author = this.PrimaryAuthor;
-                return author?.Name;
+                return this.PrimaryAuthor?.Name;
             }
         }
 
@@ -150,9 +147,7 @@ namespace Dratavo.AddonService.DataModels.Client
         {
             get
             {
-                var authors = this.Authors;
-                var others = authors?.Skip(1)?.ToArray();
-                return others == null ? Array.Empty<AddonAuthor>() : others;
+                return this.Authors?.Skip(1).ToArray() ?? Array.Empty<AddonAuthor>();
             }
         }
 
@@ -160,9 +155,7 @@ namespace Dratavo.AddonService.DataModels.Client
         {
             get
             {
-                var files = this.LatestFiles;
-                var file = files?.FirstOrDefault((_) => _.Id == DefaultFileId) ?? (this.LatestFiles?.FirstOrDefault());
-                return file == null ? null : file;
+                return this.LatestFiles?.FirstOrDefault((_) => _.Id == DefaultFileId) ?? this.LatestFiles?.FirstOrDefault();
             }
 
         }
