@@ -94,8 +94,7 @@ namespace JalraLia
 
         void ShutDown()
         {
-            NSObject obj = new NSObject();
-            obj.InvokeOnMainThread(() =>
+            new NSObject().InvokeOnMainThread(() =>
             {
                 NSApplication.SharedApplication.Terminate(NSApplication.SharedApplication);
             });
